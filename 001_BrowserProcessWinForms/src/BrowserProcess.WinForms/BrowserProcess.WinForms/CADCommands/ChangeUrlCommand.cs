@@ -1,0 +1,7 @@
+namespace DordeVik.BrowserProcess.WinForms.CADCommands
+{
+    public class ChangeUrlCommand
+    {
+        public string Url { get; set; }
+    }
+}

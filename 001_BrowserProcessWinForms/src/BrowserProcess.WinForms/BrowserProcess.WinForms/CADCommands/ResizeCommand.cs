@@ -1,0 +1,8 @@
+namespace DordeVik.BrowserProcess.WinForms.CADCommands
+{
+    public class ResizeCommand
+    {
+        public int Height { get; set; }
+        public int Width { get; set; }
+    }
+}

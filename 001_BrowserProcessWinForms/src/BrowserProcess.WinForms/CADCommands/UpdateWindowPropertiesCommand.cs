@@ -1,0 +1,7 @@
+namespace DordeVik.BrowserProcess.WinForms.CADCommands
+{
+    public class UpdateWindowPropertiesCommand
+    {
+        public string Title { get; set; }
+    }
+}
