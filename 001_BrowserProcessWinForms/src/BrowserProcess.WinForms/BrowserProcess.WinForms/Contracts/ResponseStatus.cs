@@ -1,0 +1,9 @@
+namespace DordeVik.BrowserProcess.Status
+{
+    public enum ResponseStatus
+    {
+        Success,
+        Failure,
+        Progress
+    }
+}
