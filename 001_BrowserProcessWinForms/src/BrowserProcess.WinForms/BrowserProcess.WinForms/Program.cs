@@ -1,0 +1,28 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace DordeVik.BrowserProcess.WinForms
+{
+    public static class Program
+    {
+        [STAThread]
+        public static void Main()
+        {
+            CADHostLink link = new CADHostLink();
+            WindowsFormsSynchronizationContext uiThread = new WindowsFormsSynchronizationContext();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                {
+                    uiThread.Send(_ => link.Receive(line), null);
+                }
+                uiThread.Send(_ => Application.ExitThread(), null);
+            });
+            reader.IsBackground = true;
+            reader.Start();
+            Application.Run();
+        }
+    }
+}
