@@ -14,6 +14,8 @@ namespace CefSharp.WinForms
 
         public string Address { get; private set; }
 
+        public JavascriptObjectRepository JavascriptObjectRepository { get; } = new JavascriptObjectRepository();
+
         public void Load(string url)
         {
             Address = url;

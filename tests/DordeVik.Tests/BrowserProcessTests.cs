@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using CefSharp;
 using DordeVik.BrowserProcess.WinForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -10,12 +14,37 @@ namespace DordeVik.Tests
 {
     public class BrowserProcessTests : IDisposable
     {
-        private readonly CADHostLink link = new CADHostLink();
+        private readonly StringWriter output = new StringWriter();
+        private readonly CADHostLink link;
+        private readonly RecordingCallback onSuccess = new RecordingCallback();
+        private readonly RecordingCallback onFailure = new RecordingCallback();
+        private readonly RecordingCallback onProgress = new RecordingCallback();
+
+        public BrowserProcessTests()
+        {
+            link = new CADHostLink(output);
+        }
+
+        private class RecordingCallback : IJavascriptCallback
+        {
+            public List<JObject> Calls { get; } = new List<JObject>();
+
+            public Task ExecuteAsync(params object[] parms)
+            {
+                Calls.Add(JObject.Parse((string)parms[0]));
+                return Task.CompletedTask;
+            }
+        }
 
         private static string CommandLine(string verb, object parameters)
         {
             string content = JsonConvert.SerializeObject(new { Verb = verb, CommandParameters = JObject.FromObject(parameters) });
             return JsonConvert.SerializeObject(new { Id = Guid.NewGuid(), MessageType = "CADCommand", MessageTarget = "Browser", MessageContent = content });
+        }
+
+        private static string ResponseLine(Guid id, object content)
+        {
+            return JsonConvert.SerializeObject(new { Id = id, MessageType = "Response", MessageTarget = "Browser", MessageContent = JsonConvert.SerializeObject(content) });
         }
 
         private BrowserWindow CreateWindow(bool showTitleBar = true, bool showTaskBarIcon = true)
@@ -89,6 +118,53 @@ namespace DordeVik.Tests
 
             link.Receive(CommandLine("ChangeVisibility", new { IsVisible = true }));
             Assert.True(window.Visible);
+        }
+
+        // The page's call on the bound object, as the browser makes it; returns the request line sent to the CAD host.
+        private JObject SendPageRequest(string request)
+        {
+            CADBridge bridge = (CADBridge)CreateWindow().Browser.JavascriptObjectRepository["cadBridge"];
+            bridge.SendRequest(request, onSuccess, onFailure, onProgress);
+            return JObject.Parse(Assert.Single(output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)));
+        }
+
+        [Fact]
+        public void Request_answered_with_progress_then_success_reaches_the_page()
+        {
+            JObject request = SendPageRequest("{\"Query\":\"Layers\"}");
+            Assert.Equal("Request", (string)request["MessageType"]);
+            Assert.Equal("CAD", (string)request["MessageTarget"]);
+            Assert.Equal("{\"Query\":\"Layers\"}", (string)request["MessageContent"]);
+            Guid id = (Guid)request["Id"];
+
+            link.Receive(ResponseLine(id, new { Status = "Progress", Progress = 40 }));
+            link.Receive(ResponseLine(id, new { Status = "Progress", Progress = 80 }));
+            link.Receive(ResponseLine(id, new { Status = "Success", Progress = 100, Response = "Layer 0" }));
+            link.Receive(ResponseLine(id, new { Status = "Failure", ErrorCode = 9 }));
+
+            Assert.Equal(new[] { 40, 80 }, onProgress.Calls.ConvertAll(call => (int)call["Progress"]));
+            JObject success = Assert.Single(onSuccess.Calls);
+            Assert.Equal("Success", (string)success["Status"]);
+            Assert.Equal("Layer 0", (string)success["Response"]);
+            Assert.Equal(onProgress.Calls[0]["Id"], success["Id"]);
+            Assert.NotEqual(id, (Guid)success["Id"]);
+            Assert.Empty(onFailure.Calls);
+        }
+
+        [Fact]
+        public void Request_answered_with_failure_reaches_the_page()
+        {
+            Guid id = (Guid)SendPageRequest("{\"Query\":\"Blocks\"}")["Id"];
+
+            link.Receive(ResponseLine(Guid.NewGuid(), new { Status = "Success", Response = "not this one" }));
+            link.Receive(ResponseLine(id, new { Status = "Failure", ErrorCode = 404, ErrorMessage = "No blocks" }));
+
+            JObject failure = Assert.Single(onFailure.Calls);
+            Assert.Equal("Failure", (string)failure["Status"]);
+            Assert.Equal(404, (int)failure["ErrorCode"]);
+            Assert.Equal("No blocks", (string)failure["ErrorMessage"]);
+            Assert.Empty(onSuccess.Calls);
+            Assert.Empty(onProgress.Calls);
         }
     }
 }

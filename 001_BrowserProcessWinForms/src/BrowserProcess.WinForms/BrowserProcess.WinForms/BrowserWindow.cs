@@ -5,9 +5,10 @@ namespace DordeVik.BrowserProcess.WinForms
 {
     public class BrowserWindow : Form
     {
-        public BrowserWindow(WindowSettings settings)
+        public BrowserWindow(WindowSettings settings, CADBridge bridge)
         {
             Browser = new ChromiumWebBrowser(settings.Url) { Dock = DockStyle.Fill };
+            Browser.JavascriptObjectRepository.Register("cadBridge", bridge, true);
             Controls.Add(Browser);
             if (!settings.ShowTitleBar)
             {

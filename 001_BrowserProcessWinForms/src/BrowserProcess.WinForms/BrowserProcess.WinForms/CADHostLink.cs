@@ -1,3 +1,4 @@
+using System.IO;
 using DordeVik.BrowserProcess.WinForms.CADCommands;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -6,6 +7,13 @@ namespace DordeVik.BrowserProcess.WinForms
 {
     public class CADHostLink
     {
+        private readonly CADBridge bridge;
+
+        public CADHostLink(TextWriter output)
+        {
+            bridge = new CADBridge(output);
+        }
+
         public BrowserWindow Window { get; private set; }
 
         public void Receive(string line)
@@ -14,6 +22,10 @@ namespace DordeVik.BrowserProcess.WinForms
             if (message.MessageType == "CADCommand")
             {
                 Execute(JsonConvert.DeserializeObject<CADCommand>(message.MessageContent));
+            }
+            else if (message.MessageType == "Response")
+            {
+                bridge.Answer(message);
             }
         }
 
@@ -30,7 +42,7 @@ namespace DordeVik.BrowserProcess.WinForms
                         ShowTitleBar = create.ShowTitleBar,
                         ShowTaskBarIcon = create.ShowTaskBarIcon,
                         IsVisible = true
-                    });
+                    }, bridge);
                     break;
                 case "ChangeUrl":
                     Window.Browser.Load(parameters.ToObject<ChangeUrlCommand>().Url);

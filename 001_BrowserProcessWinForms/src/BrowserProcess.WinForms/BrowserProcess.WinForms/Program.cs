@@ -9,7 +9,7 @@ namespace DordeVik.BrowserProcess.WinForms
         [STAThread]
         public static void Main()
         {
-            CADHostLink link = new CADHostLink();
+            CADHostLink link = new CADHostLink(Console.Out);
             WindowsFormsSynchronizationContext uiThread = new WindowsFormsSynchronizationContext();
             Thread reader = new Thread(() =>
             {
