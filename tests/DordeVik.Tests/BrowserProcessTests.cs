@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
@@ -118,6 +119,38 @@ namespace DordeVik.Tests
 
             link.Receive(CommandLine("ChangeVisibility", new { IsVisible = true }));
             Assert.True(window.Visible);
+        }
+
+        [Fact]
+        public void Window_commands_without_an_open_window_are_refused()
+        {
+            Assert.Throws<InvalidOperationException>(() => link.Receive(CommandLine("MoveBy", new { X = 1, Y = 1 })));
+
+            CreateWindow().Close();
+            Assert.Throws<InvalidOperationException>(() => link.Receive(CommandLine("Resize", new { Width = 640, Height = 480 })));
+        }
+
+        [Fact]
+        public void A_line_that_fails_is_reported_on_standard_error_and_the_next_is_read()
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + new Uri(typeof(Program).Assembly.CodeBase).LocalPath + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardError = true
+            };
+            using (Process process = Process.Start(start))
+            {
+                process.StandardInput.WriteLine("not json");
+                process.StandardInput.WriteLine(CommandLine("MoveBy", new { X = 1, Y = 1 }));
+                process.StandardInput.Close();
+                string errors = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+
+                Assert.Equal(0, process.ExitCode);
+                Assert.Contains("Unexpected character", errors);
+                Assert.Contains("No window is open for MoveBy.", errors);
+            }
         }
 
         // The page's call on the bound object, as the browser makes it; returns the request line sent to the CAD host.

@@ -57,6 +57,16 @@ public class ShapingHelperTests
     }
 
     [Fact]
+    public void Fields_the_entity_lacks_are_skipped()
+    {
+        Assert.Equal(new[] {"Name"}, Shape("Name,Colour").Keys);
+        Assert.Equal(new[] {"Name"}, Shape("Maker.Name,Name").Keys);
+
+        IDictionary<string, object> stool = (IDictionary<string, object>) ShapingHelper.GetShapedObject(new Product {Name = "Stool"}, "Category.Name");
+        Assert.Empty((IDictionary<string, object>) stool["Category"]);
+    }
+
+    [Fact]
     public void Empty_fields_return_the_entity_itself()
     {
         Assert.Same(Chair, ShapingHelper.GetShapedObject(Chair, ""));

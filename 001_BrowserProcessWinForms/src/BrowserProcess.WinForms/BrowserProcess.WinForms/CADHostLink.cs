@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using DordeVik.BrowserProcess.WinForms.CADCommands;
 using Newtonsoft.Json;
@@ -32,6 +33,10 @@ namespace DordeVik.BrowserProcess.WinForms
         private void Execute(CADCommand command)
         {
             JObject parameters = command.CommandParameters;
+            if (command.Verb != "CreateWindow" && (Window == null || Window.IsDisposed))
+            {
+                throw new InvalidOperationException("No window is open for " + command.Verb + ".");
+            }
             switch (command.Verb)
             {
                 case "CreateWindow":

@@ -16,7 +16,17 @@ namespace DordeVik.BrowserProcess.WinForms
                 string line;
                 while ((line = Console.In.ReadLine()) != null)
                 {
-                    uiThread.Send(_ => link.Receive(line), null);
+                    uiThread.Send(_ =>
+                    {
+                        try
+                        {
+                            link.Receive(line);
+                        }
+                        catch (Exception exception)
+                        {
+                            Console.Error.WriteLine(exception.Message);
+                        }
+                    }, null);
                 }
                 uiThread.Send(_ => Application.ExitThread(), null);
             });

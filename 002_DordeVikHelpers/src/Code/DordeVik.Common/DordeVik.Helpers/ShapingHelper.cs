@@ -102,7 +102,7 @@ public class ShapingHelper
                 PropertyInfo propertyInfo = entity?.GetType()?.GetProperty(requestedProperty.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
                 object nestedObject = propertyInfo?.GetValue(entity, null);
 
-                if (!shapedObject.ContainsKey(propertyInfo.Name))
+                if (propertyInfo != null && !shapedObject.ContainsKey(propertyInfo.Name))
                 {
                     // Recursively shape the nested object with its sub-properties
                     shapedObject.Add(propertyInfo.Name, GetShapedData(nestedObject, requestedProperty.Properties));
@@ -114,7 +114,7 @@ public class ShapingHelper
                 PropertyInfo propertyInfo = entity?.GetType()?.GetProperty(requestedProperty.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
                 object fieldValue = propertyInfo?.GetValue(entity, null);
 
-                if (!shapedObject.ContainsKey(propertyInfo.Name))
+                if (propertyInfo != null && !shapedObject.ContainsKey(propertyInfo.Name))
                 {
                     shapedObject.Add(propertyInfo.Name, fieldValue);
                 }
