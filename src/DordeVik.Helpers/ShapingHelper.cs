@@ -168,26 +168,26 @@ public class ShapingHelper
         // Process each unique field pattern found in the input
         foreach (string field in rgx.Matches(fields).Cast<Match>().Select(m => m.Value).Distinct())
         {
-            string field2 = field.ToLower();  // Normalize to lowercase for case-insensitive comparison
+            string lowerCaseField = field.ToLower();  // Normalize to lowercase for case-insensitive comparison
 
             // Check if field contains nested access (dot) or member selection (parentheses)
-            if (field2.Contains(".") || field2.Contains("("))
+            if (lowerCaseField.Contains(".") || lowerCaseField.Contains("("))
             {
-                string currField = field2;  // Current field name being processed
+                string currField = lowerCaseField;  // Current field name being processed
                 string childrenString = "";  // String containing nested fields or member names
 
                 // Parse the field based on its structure
-                if (field2.Contains("."))
+                if (lowerCaseField.Contains("."))
                 {
                     // Nested object navigation: "Category.Name" or "Videos.Title"
-                    currField = field2.Substring(0, field2.IndexOf("."));      // "category" or "videos"
-                    childrenString = field2.Substring(field2.IndexOf(".") + 1); // "name" or "title"
+                    currField = lowerCaseField.Substring(0, lowerCaseField.IndexOf("."));      // "category" or "videos"
+                    childrenString = lowerCaseField.Substring(lowerCaseField.IndexOf(".") + 1); // "name" or "title"
                 }
                 else
                 {
                     // Member selection: "Videos(Title,Size)" or "Tracks(Id,Text)"
-                    currField = field2.Substring(0, field2.IndexOf('('));      // "videos" or "tracks"
-                    MatchCollection matches = Regex.Matches(field2, @"\((.+?)\)");  // Find content in parentheses
+                    currField = lowerCaseField.Substring(0, lowerCaseField.IndexOf('('));      // "videos" or "tracks"
+                    MatchCollection matches = Regex.Matches(lowerCaseField, @"\((.+?)\)");  // Find content in parentheses
 
                     if (matches?.Count == 1)
                     {
@@ -238,12 +238,12 @@ public class ShapingHelper
                     }
                 }
             }
-            else if (finalFields.Any(p => p.Name == field2) == false)
+            else if (finalFields.Any(p => p.Name == lowerCaseField) == false)
             {
                 // Simple field with no nested properties - add if not duplicate
                 finalFields.Add(new Property
                 {
-                    Name = field2
+                    Name = lowerCaseField
                 });
             }
             // If field is duplicate and has no nested properties, it's silently ignored
