@@ -119,5 +119,5 @@ public class ConfigurationHelper
             return defaultValue; // Parsing failed or key doesn't exist - return default  
         }
         return value;        // Parsing succeeded - return parsed boolean value
-    } // END: GetBool method
+    }
 }

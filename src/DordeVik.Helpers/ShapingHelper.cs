@@ -278,4 +278,4 @@ public class ShapingHelper
         /// </summary>
         public List<Property> Properties;
     }
-} // END: ShapingHelper class
+}
